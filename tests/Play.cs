@@ -1,0 +1,46 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts each test from a reset world in the Title scene and drives it with the player's commands.</summary>
+public static class Play
+{
+	public static StringWriter Output;
+
+	public static void Start(RuntimePlatform platform = RuntimePlatform.LinuxPlayer)
+	{
+		Engine.Reset();
+		Soomla.Store.StoreInventory.Reset();
+		Soomla.Profile.SoomlaProfile.Reset();
+		Application.platform = platform;
+		Program.scoresUrl = null;
+		Program.Setup();
+		Output = new StringWriter();
+		Console.SetOut(Output);
+		Engine.Load(0);
+		Engine.Frame();
+	}
+
+	/// <summary>Loads a scene as a script would, and runs its first frame.</summary>
+	public static void Scene(string name)
+	{
+		Application.LoadLevel(name);
+		Engine.Step();
+	}
+
+	public static void Do(params string[] commands)
+	{
+		foreach (string command in commands) Program.Command(command);
+	}
+
+	public static T Find<T>() where T : Component { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
+
+	public static GameObject Object(string name)
+	{
+		foreach (GameObject go in Engine.All()) if (go.name == name) return go;
+		return null;
+	}
+}
