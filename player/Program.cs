@@ -78,11 +78,11 @@ public static class Program
 		Engine.AddScene("Title", BuildTitle);
 		Engine.AddScene("FrontEnd", () => Add<MainMenu>("MainMenu"));
 		Engine.AddScene("Disclaimer", () => Add<Disclaimer>("Disclaimer"));
-		Engine.AddScene("Tutorial", () => { });
-		Engine.AddScene("Custom", () => { });
+		Engine.AddScene("Tutorial", () => BuildRace(true));
+		Engine.AddScene("Custom", BuildCustom);
 		Engine.AddScene("CustomConfirm", () => { });
 		Engine.AddScene("Share", () => { });
-		Engine.AddScene("Game", () => { });
+		Engine.AddScene("Game", () => BuildRace(false));
 		Engine.AddScene("HighScoreMenu", () => { });
 		Engine.AddScene("ShopMenu", () => Add<ShopMenu>("ShopMenu").purchaseText.SetActive(false));
 		Engine.AddScene("OptionsMenu", () => Add<OptionsMenu>("OptionsMenu"));
@@ -99,14 +99,14 @@ public static class Program
 		return component;
 	}
 
-	/// <summary>Fills every unset GameObject, Text, SpriteRenderer, Image, InputField or Transform field with a new object named after the field.</summary>
-	static void Fill(Component component)
+	/// <summary>Fills every unset GameObject, Text, SpriteRenderer, Image, InputField or Transform field with a new object named after the field; GameObject fields get prefabs when asked.</summary>
+	static void Fill(Component component, bool prefabs = false)
 	{
 		Type[] filled = { typeof(Text), typeof(SpriteRenderer), typeof(Image), typeof(InputField) };
 		foreach (FieldInfo f in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{
 			if (!(f.GetValue(component) is null)) continue;
-			if (f.FieldType == typeof(GameObject)) f.SetValue(component, new GameObject(f.Name));
+			if (f.FieldType == typeof(GameObject)) f.SetValue(component, prefabs ? Engine.Prefab(f.Name) : new GameObject(f.Name));
 			else if (f.FieldType == typeof(Transform)) f.SetValue(component, new GameObject(f.Name).transform);
 			else if (filled.Contains(f.FieldType))
 				f.SetValue(component, typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(f.FieldType).Invoke(new GameObject(f.Name), null));
@@ -120,5 +120,136 @@ public static class Program
 		new GameObject("InAppPurchase").AddComponent<InAppPurchase>();
 		new GameObject("Social").AddComponent<Social>();
 		Add<Title>("Title").background.SetActive(false);
+	}
+
+	/// <summary>Game or Tutorial: camera with the controller and music, the player car, road, score, multiplier, panels; traffic in Game only.</summary>
+	static void BuildRace(bool isTutorial)
+	{
+		var camera = new GameObject("Main Camera");
+		camera.AddComponent<Camera>();
+		camera.AddComponent<AudioSource>();
+		GameController controller = camera.AddComponent<GameController>();
+		Fill(controller);
+		foreach (GameObject panel in new[] { controller.pauseMenu, controller.rateMenu, controller.gameOverMenu, controller.hint_00,
+			controller.hint_01, controller.hint_02, controller.hint_03, controller.hint_04 }) panel.SetActive(false);
+		controller.twitterMenuItem.transform.SetParent(controller.gameOverMenu.transform);
+		controller.buttonFacebookShare.transform.SetParent(controller.gameOverMenu.transform);
+
+		Score score = controller.score.AddComponent<Score>();
+		Fill(score);
+		score.ShowScore.transform.SetParent(controller.score.transform);
+		score.highScore.transform.SetParent(controller.score.transform);
+		Multiplier multiplier = controller.multiplier.AddComponent<Multiplier>();
+		Fill(multiplier);
+		multiplier.ShowMultiplier.transform.SetParent(controller.multiplier.transform);
+
+		var car = new GameObject("PlayerCar");
+		car.transform.position = new Vector3(0, -180, 0);
+		car.AddComponent<BoxCollider2D>().size = new Vector2(40, 80);
+		car.AddComponent<HighScoreAPI>();
+		CustomizeCar customizeCar = car.AddComponent<CustomizeCar>();
+		customizeCar.PlayerCar = car;
+		Fill(customizeCar, true);
+		PlayerCar player = car.AddComponent<PlayerCar>();
+		player.score = score;
+		player.scoreMultiplier = multiplier;
+		player.gameOver = controller.gameOverMenu;
+		player.cameraObject = camera;
+		player.gameController = controller;
+		player.skid = Engine.Prefab("SkidMarks");
+		player.skid.AddComponent<RoadMark>();
+		player.smoke = Engine.Prefab("Smoke");
+		player.smoke.AddComponent<RoadMark>();
+		Fill(player);
+		player.flame.transform.SetParent(car.transform);
+		player.flame.SetActive(false);
+		player.highScorePanel.SetActive(false);
+		player.playerNameInput.transform.SetParent(player.highScorePanel.transform);
+
+		Background[] road = new Background[2];
+		for (int i = 0; i < road.Length; i++)
+		{
+			road[i] = new GameObject("Road_0" + i).AddComponent<Background>();
+			road[i].transform.position = new Vector3(0, 284 * i, 0);
+			road[i].cameraObject = camera;
+			road[i].gameController = controller;
+		}
+		player.bGround1 = road[0];
+		player.bGround2 = road[1];
+
+		if (isTutorial)
+		{
+			Tutorial tutorial = new GameObject("Tutorial").AddComponent<Tutorial>();
+			tutorial.player = car;
+			tutorial.gameController = controller;
+			tutorial.score = controller.score;
+			tutorial.multiplier = controller.multiplier;
+			tutorial.highScore = score.highScore.gameObject;
+			tutorial.pause = controller.pause.AddComponent<Text>();
+			Fill(tutorial);
+			player.tutorial = tutorial;
+			return;
+		}
+
+		Game game = Add<Game>("Game");
+		game.gameController = controller;
+		player.game = game;
+		for (int i = 0; i < 5; i++)
+		{
+			float x = -120 + 60 * i;
+			var traffic = new GameObject("Traffic_0" + i);
+			traffic.transform.position = new Vector3(x, 620, 0);
+			traffic.AddComponent<BoxCollider2D>().size = new Vector2(40, 80);
+			foreach (string colour in new[] { "Red", "Blue", "White" })
+			{
+				var body = new GameObject(colour);
+				body.transform.SetParent(traffic.transform);
+				body.SetActive(false);
+			}
+			var pass = new GameObject("Pass_0" + i);
+			pass.transform.position = new Vector3(x, -100, 0);
+			pass.SetActive(false);
+			Text passText = pass.AddComponent<Text>();
+			pass.AddComponent<Pass>().floatingText = pass;
+
+			EnemyCar enemy = traffic.AddComponent<EnemyCar>();
+			enemy.score = score;
+			enemy.scoreMultiplier = multiplier;
+			enemy.cameraObject = camera;
+			enemy.gameController = controller;
+			enemy.pass = pass;
+			enemy.passScore = passText;
+			enemy.playerCar = car;
+			typeof(GameController).GetField("Enemy_0" + i).SetValue(controller, enemy);
+			var hint = (GameObject)typeof(GameController).GetField("hint_0" + i).GetValue(controller);
+			hint.transform.position = new Vector3(x, 0, 0);
+		}
+	}
+
+	static readonly string[] carParts = { "white", "silver", "red", "blue", "yellow", "brown", "ta22", "ralph", "driftMonkey",
+		"lightsWhite", "lightsSilver", "lightsRed", "lightsBlue", "lightsYellow", "bootWhite", "bootSilver", "bootRed", "bootBlue",
+		"bootYellow", "flaresWhite", "flaresSilver", "flaresRed", "flaresBlue", "flaresYellow", "flaresBlack", "bonnetBlack", "wingBlack" };
+
+	/// <summary>Every body and part of the car as an inactive child of car, each set on the field of its name.</summary>
+	static void CarParts(Component component, GameObject car)
+	{
+		foreach (string part in carParts)
+		{
+			var go = new GameObject(part);
+			go.transform.SetParent(car.transform);
+			go.SetActive(false);
+			component.GetType().GetField(part).SetValue(component, go);
+		}
+	}
+
+	static void BuildCustom()
+	{
+		Customization customization = new GameObject("Customization").AddComponent<Customization>();
+		customization.car = new GameObject("car");
+		CarParts(customization, customization.car);
+		Fill(customization);
+		Text back = new GameObject("backText").AddComponent<Text>();
+		back.text = "Menu";
+		back.transform.SetParent(customization.backButton.transform);
 	}
 }

@@ -59,7 +59,7 @@ public class GameController : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		rated = PlayerPrefs.GetInt("Rated", 0) == 1 ? true : false;
+		rated = PlayerPrefs.GetInt("Rate", 0) == 1 ? true : false;
 
 		InAppPurchase inAppPurchase = (InAppPurchase)FindObjectOfType(typeof(InAppPurchase));
 		if (inAppPurchase != null) {
