@@ -80,8 +80,8 @@ public static class Program
 		Engine.AddScene("Disclaimer", () => Add<Disclaimer>("Disclaimer"));
 		Engine.AddScene("Tutorial", () => BuildRace(true));
 		Engine.AddScene("Custom", BuildCustom);
-		Engine.AddScene("CustomConfirm", () => { });
-		Engine.AddScene("Share", () => { });
+		Engine.AddScene("CustomConfirm", BuildCustomConfirm);
+		Engine.AddScene("Share", BuildShare);
 		Engine.AddScene("Game", () => BuildRace(false));
 		Engine.AddScene("HighScoreMenu", () => { });
 		Engine.AddScene("ShopMenu", () => Add<ShopMenu>("ShopMenu").purchaseText.SetActive(false));
@@ -251,5 +251,22 @@ public static class Program
 		Text back = new GameObject("backText").AddComponent<Text>();
 		back.text = "Menu";
 		back.transform.SetParent(customization.backButton.transform);
+	}
+
+	static void BuildCustomConfirm()
+	{
+		CustomShare customShare = new GameObject("CustomShare").AddComponent<CustomShare>();
+		CarParts(customShare, new GameObject("car"));
+		Fill(customShare);
+		customShare.shareButtonText.transform.SetParent(customShare.shareButton.transform);
+		customShare.shareMenu.SetActive(false);
+	}
+
+	static void BuildShare()
+	{
+		Share share = new GameObject("Share").AddComponent<Share>();
+		CarParts(share, new GameObject("car"));
+		Fill(share);
+		foreach (GameObject panel in new[] { share.textUploading, share.menuSuccess, share.menuFail }) panel.SetActive(false);
 	}
 }
