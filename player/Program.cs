@@ -57,7 +57,8 @@ public static class Program
 				Console.WriteLine("scene " + Application.loadedLevelName);
 				foreach (GameObject go in Active())
 				{
-					string text = go.GetComponent<Text>()?.text ?? go.GetComponent<InputField>()?.text;
+					Text shown = go.GetComponent<Text>();
+					string text = shown != null && shown.enabled ? shown.text : go.GetComponent<InputField>()?.text;
 					Console.WriteLine("  " + go.name + (text == null ? "" : ": " + text.Replace("\n", "\\n")));
 				}
 				break;
@@ -83,33 +84,42 @@ public static class Program
 		Engine.AddScene("CustomConfirm", BuildCustomConfirm);
 		Engine.AddScene("Share", BuildShare);
 		Engine.AddScene("Game", () => BuildRace(false));
-		Engine.AddScene("HighScoreMenu", () => { });
+		Engine.AddScene("HighScoreMenu", BuildHighScoreMenu);
 		Engine.AddScene("ShopMenu", () => Add<ShopMenu>("ShopMenu").purchaseText.SetActive(false));
 		Engine.AddScene("OptionsMenu", () => Add<OptionsMenu>("OptionsMenu"));
 		Engine.AddScene("Credits", () => Add<Credits>("Credits").credits.transform.position = new Vector3(0, -400, 0));
 	}
 
 	/// <summary>A new object with the component, its unset object fields filled.</summary>
-	static T Add<T>(string name, Transform parent = null) where T : Component
+	static T Add<T>(string name) where T : Component
 	{
-		var go = new GameObject(name);
-		if (parent != null) go.transform.SetParent(parent);
-		T component = go.AddComponent<T>();
+		T component = new GameObject(name).AddComponent<T>();
 		Fill(component);
 		return component;
 	}
 
-	/// <summary>Fills every unset GameObject, Text, SpriteRenderer, Image, InputField or Transform field with a new object named after the field; GameObject fields get prefabs when asked.</summary>
-	static void Fill(Component component, bool prefabs = false)
+	static HighScoreAPI AddHighScoreAPI(GameObject go)
 	{
-		Type[] filled = { typeof(Text), typeof(SpriteRenderer), typeof(Image), typeof(InputField) };
+		HighScoreAPI api = go.AddComponent<HighScoreAPI>();
+		if (scoresUrl != null) api.serverUrl = scoresUrl;
+		return api;
+	}
+
+	/// <summary>
+	/// Fills every unset GameObject, Text, SpriteRenderer, Image, InputField or Transform field with a new object named
+	/// after the field, under parent when given; GameObject fields get prefabs when asked.
+	/// </summary>
+	static void Fill(Component component, bool prefabs = false, Transform parent = null)
+	{
+		Type[] filled = { typeof(GameObject), typeof(Transform), typeof(Text), typeof(SpriteRenderer), typeof(Image), typeof(InputField) };
 		foreach (FieldInfo f in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{
-			if (!(f.GetValue(component) is null)) continue;
-			if (f.FieldType == typeof(GameObject)) f.SetValue(component, prefabs ? Engine.Prefab(f.Name) : new GameObject(f.Name));
-			else if (f.FieldType == typeof(Transform)) f.SetValue(component, new GameObject(f.Name).transform);
-			else if (filled.Contains(f.FieldType))
-				f.SetValue(component, typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(f.FieldType).Invoke(new GameObject(f.Name), null));
+			if (!(f.GetValue(component) is null) || !filled.Contains(f.FieldType)) continue;
+			GameObject go = prefabs && f.FieldType == typeof(GameObject) ? Engine.Prefab(f.Name) : new GameObject(f.Name);
+			if (parent != null) go.transform.SetParent(parent);
+			if (f.FieldType == typeof(GameObject)) f.SetValue(component, go);
+			else if (f.FieldType == typeof(Transform)) f.SetValue(component, go.transform);
+			else f.SetValue(component, typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(f.FieldType).Invoke(go, null));
 		}
 	}
 
@@ -146,7 +156,7 @@ public static class Program
 		var car = new GameObject("PlayerCar");
 		car.transform.position = new Vector3(0, -180, 0);
 		car.AddComponent<BoxCollider2D>().size = new Vector2(40, 80);
-		car.AddComponent<HighScoreAPI>();
+		AddHighScoreAPI(car);
 		CustomizeCar customizeCar = car.AddComponent<CustomizeCar>();
 		customizeCar.PlayerCar = car;
 		Fill(customizeCar, true);
@@ -268,5 +278,21 @@ public static class Program
 		CarParts(share, new GameObject("car"));
 		Fill(share);
 		foreach (GameObject panel in new[] { share.textUploading, share.menuSuccess, share.menuFail }) panel.SetActive(false);
+	}
+
+	static void BuildHighScoreMenu()
+	{
+		var go = new GameObject("HighScoreMenu");
+		AddHighScoreAPI(go);
+		HighScoreMenu menu = go.AddComponent<HighScoreMenu>();
+		menu.scoreLayoutPrefab = Engine.Prefab("ScoreLayout");
+		Fill(menu.scoreLayoutPrefab.AddComponent<ScoreLayout>(), false, menu.scoreLayoutPrefab.transform);
+		menu.scoreLayoutPrefabFB = Engine.Prefab("ScoreLayoutFB");
+		ScoreLayoutFB rowFB = menu.scoreLayoutPrefabFB.AddComponent<ScoreLayoutFB>();
+		Fill(rowFB, false, menu.scoreLayoutPrefabFB.transform);
+		rowFB.avatarSprite.gameObject.SetActive(false);
+		Fill(menu);
+		menu.scoreScrollBar.AddComponent<Scrollbar>();
+		menu.textLoading.text = "Loading...";
 	}
 }

@@ -10,6 +10,8 @@ public class HighScoreAPI : MonoBehaviour {
 
 	public string level = "1";
 
+	public string serverUrl = "http://scores.example";
+
 	private bool postScoresToServer = false;
 
 	private string saveUserName;
@@ -158,7 +160,7 @@ public class HighScoreAPI : MonoBehaviour {
 	IEnumerator DownloadHighScoresOnline()
 	{
 		loading = true;
-		string url = "http://scores.example/api/highscores?game=" + gameId + "&level=1&timeframe=global&json=true";
+		string url = serverUrl + "/api/highscores?game=" + gameId + "&level=1&timeframe=global&json=true";
 		
 		using (var www = new WWW(url))
 		{
@@ -179,7 +181,7 @@ public class HighScoreAPI : MonoBehaviour {
 
 	IEnumerator DownloadHighScoresOnlineDaily()
 	{
-		string url = "http://scores.example/api/highscores?game=" + gameId + "&level=1&timeframe=daily&json=true";
+		string url = serverUrl + "/api/highscores?game=" + gameId + "&level=1&timeframe=daily&json=true";
 		
 		using (var www = new WWW(url))
 		{
@@ -199,7 +201,7 @@ public class HighScoreAPI : MonoBehaviour {
 
 	IEnumerator DownloadHighScoresOnlineWeekly()
 	{
-		string url = "http://scores.example/api/highscores?game=" + gameId + "&level=1&timeframe=weekly&json=true";
+		string url = serverUrl + "/api/highscores?game=" + gameId + "&level=1&timeframe=weekly&json=true";
 		
 		using (var www = new WWW(url))
 		{
@@ -300,7 +302,7 @@ public class HighScoreAPI : MonoBehaviour {
 		userId = WWW.EscapeURL(userId);
 		saveUserName = WWW.EscapeURL(saveUserName);
 		
-		string url = "http://scores.example/api/highscores?gameId=" + gameId + "&level=" + saveLevel + "&userid=" + 1 + "&liveId=" + userId + "&username=" + saveUserName + "&scoreInt=" + saveScore;
+		string url = serverUrl + "/api/highscores?gameId=" + gameId + "&level=" + saveLevel + "&userid=" + 1 + "&liveId=" + userId + "&username=" + saveUserName + "&scoreInt=" + saveScore;
 		
 		HighScore score = new HighScore();
 		

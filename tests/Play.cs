@@ -16,7 +16,7 @@ public static class Play
 		Soomla.Store.StoreInventory.Reset();
 		Soomla.Profile.SoomlaProfile.Reset();
 		Application.platform = platform;
-		Program.scoresUrl = null;
+		Program.scoresUrl = "http://127.0.0.1:1";
 		Program.Setup();
 		Output = new StringWriter();
 		Console.SetOut(Output);
