@@ -27,20 +27,12 @@ public class HighScoreTests : IDisposable
 			server.Scores.Add(new ScoresServer.HighScore { GameId = 173, Level = 1, Name = name, ScoreInt = score, PublishDate = DateTime.UtcNow.AddDays(-daysAgo) });
 	}
 
-	static PlayerCar Race()
-	{
-		Play.Scene("Game");
-		Play.Do("key space", "wait 0.1");
-		return Play.Find<PlayerCar>();
-	}
+	static PlayerCar Race() { return Play.Race(); }
 
 	static void Crash(PlayerCar car, int score)
 	{
 		car.score.score = score;
-		EnemyCar enemy = Play.Find<GameController>().Enemy_02;
-		enemy.newPosition = car.transform.position + new Vector3(0, 70, 0);
-		enemy.active = true;
-		Play.Do("wait 2");
+		Play.Crash(car);
 	}
 
 	static string[] Rows()

@@ -36,6 +36,23 @@ public static class Play
 		foreach (string command in commands) Program.Command(command);
 	}
 
+	/// <summary>Starts a race scene and skips its countdown with space, or a touch on a phone.</summary>
+	public static PlayerCar Race(string scene = "Game")
+	{
+		Scene(scene);
+		Do(Application.platform == RuntimePlatform.LinuxPlayer ? "key space" : "touch 160 100", "wait 0.1");
+		return Find<PlayerCar>();
+	}
+
+	/// <summary>Drives a traffic car into the player car and waits for the panels.</summary>
+	public static void Crash(PlayerCar car)
+	{
+		EnemyCar enemy = Find<GameController>().Enemy_02;
+		enemy.newPosition = car.transform.position + new Vector3(0, 70, 0);
+		enemy.active = true;
+		Do("wait 2");
+	}
+
 	public static T Find<T>() where T : Component { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
 
 	public static GameObject Object(string name)

@@ -5,15 +5,10 @@ using Xunit;
 
 public class RaceTests
 {
-	/// <summary>Starts the scene and skips its countdown with space.</summary>
 	static PlayerCar Race(string scene = "Game", RuntimePlatform platform = RuntimePlatform.LinuxPlayer)
 	{
 		Play.Start(platform);
-		Play.Scene(scene);
-		if (platform == RuntimePlatform.LinuxPlayer) Play.Do("key space");
-		else Play.Do("touch 160 100");
-		Play.Do("wait 0.1");
-		return Play.Find<PlayerCar>();
+		return Play.Race(scene);
 	}
 
 	static string Text(string name) { return Play.Object(name).GetComponent<Text>().text; }
@@ -145,25 +140,19 @@ public class RaceTests
 		Assert.Equal("FrontEnd", Application.loadedLevelName);
 	}
 
-	static void Crash(PlayerCar car)
-	{
-		EnemyCar enemy = Play.Find<GameController>().Enemy_02;
-		enemy.newPosition = car.transform.position + new Vector3(0, 70, 0);
-		enemy.active = true;
-		Play.Do("wait 2");
-	}
-
 	[Fact]
-	public void CrashBelowTheLocalBestShowsGameOverAndSharesTheScoreToFacebookAfterLogin()
+	public void CrashBelowTheLocalBestShowsGameOverAndSharesTheScoreAfterLogin()
 	{
 		PlayerCar car = Race();
 		PlayerPrefs.SetInt("HighScore", 100000);
-		Crash(car);
+		Play.Crash(car);
 		Assert.True(car.crashed);
 		Assert.True(car.gameOver.activeSelf);
 		Assert.False(car.highScorePanel.activeSelf);
-		Play.Do("click GameController.ShareFacebook");
+		Play.Do("click GameController.ShareFacebook", "click GameController.ShareTwitter");
 		Assert.Contains("[profile] FACEBOOK story: Just got a new score of", Play.Output.ToString());
+		Assert.Contains("[profile] TWITTER story: Just got a new score of", Play.Output.ToString());
+		Assert.False(Play.Find<GameController>().twitterMenuItem.activeSelf);
 	}
 
 	[Fact]
@@ -171,7 +160,7 @@ public class RaceTests
 	{
 		PlayerCar car = Race();
 		car.score.score = 500;
-		Crash(car);
+		Play.Crash(car);
 		Assert.True(car.highScorePanel.activeSelf);
 		Assert.False(car.gameOver.activeSelf);
 		Play.Do("type playerNameInput Kim", "click PlayerCar.SubmitHighScore");
@@ -185,7 +174,7 @@ public class RaceTests
 		Assert.Equal("High Score: " + best, car.score.highScore.text);
 		Assert.Equal("Kim", car.playerNameInput.text);
 		car.score.score = 300;
-		Crash(car);
+		Play.Crash(car);
 		Assert.True(car.gameOver.activeSelf);
 	}
 
