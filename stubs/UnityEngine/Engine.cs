@@ -83,7 +83,9 @@ namespace UnityEngine
 		public static bool Frame()
 		{
 			frameCount++;
-			foreach (Action a in later.ToArray()) { later.Remove(a); a(); }
+			Action[] due = later.ToArray();
+			later.Clear();
+			foreach (Action a in due) a();
 			foreach (MonoBehaviour mb in Behaviours())
 				if (!mb.started) { mb.started = true; Call(mb, "Start"); }
 			foreach (MonoBehaviour mb in Behaviours())

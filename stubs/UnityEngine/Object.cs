@@ -105,7 +105,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in Engine.Live())
 				foreach (Component c in go.components)
-					if (type.IsInstanceOfType(c) && !c.destroyed) return c;
+					if (type.IsInstanceOfType(c)) return c;
 			return null;
 		}
 	}
