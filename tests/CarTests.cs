@@ -14,7 +14,6 @@ public class CarTests
 		return Enumerable.Range(0, car.childCount).Select(car.GetChild).Where(t => t.gameObject.activeSelf).Select(t => t.name).ToArray();
 	}
 
-	static string Text(string name) { return Play.Object(name).GetComponent<Text>().text; }
 
 	[Fact]
 	public void CustomisePagesPartsAndPreview()
@@ -24,15 +23,15 @@ public class CarTests
 		Assert.Equal(new[] { "white" }, Shown("car"));
 		Play.Do("click Customization.button_03");
 		for (int page = 1; page <= 5; page++) Play.Do("click Customization.Next", "click Customization.button_05");
-		Assert.Equal("Wing", Text("heading"));
+		Assert.Equal("Wing", Play.Text("heading"));
 		Assert.False(Play.Object("nextButton").activeSelf);
-		Assert.Equal("Back", Text("backText"));
+		Assert.Equal("Back", Play.Text("backText"));
 		Play.Do("click Customization.Back", "click Customization.Back", "click Customization.button_06");
-		Assert.Equal("Flares", Text("heading"));
+		Assert.Equal("Flares", Play.Text("heading"));
 		Play.Do("click Customization.Back", "click Customization.button_01");
 		Assert.Equal(new[] { "blue", "bootSilver", "bonnetBlack", "wingBlack" }, Shown("car"));
 		Play.Do("click Customization.Back", "click Customization.Back");
-		Assert.Equal("Menu", Text("backText"));
+		Assert.Equal("Menu", Play.Text("backText"));
 		Play.Do("click Customization.Back");
 		Assert.Equal("FrontEnd", Application.loadedLevelName);
 	}
@@ -52,7 +51,7 @@ public class CarTests
 		Assert.Equal(color, customization.color);
 		Assert.Equal(0, customization.lights);
 		Assert.Equal(new[] { body }, Shown("car"));
-		Assert.Equal(text, Text("secretText"));
+		Assert.Equal(text, Play.Text("secretText"));
 	}
 
 	[Fact]
@@ -98,21 +97,21 @@ public class CarTests
 		PlayerPrefs.SetInt("lights", 3);
 		Play.Scene("CustomConfirm");
 		Assert.Equal(new[] { "red", "lightsRed" }, Shown("car"));
-		Assert.Equal("Share\nand Play with mods", Text("shareButtonText"));
+		Assert.Equal("Share\nand Play with mods", Play.Text("shareButtonText"));
 		Assert.Equal(0, PlayerPrefs.GetInt("color"));
 		Play.Do("click CustomShare.ShareAndPlay");
 		Assert.True(Play.Object("shareMenu").activeSelf);
 		Play.Do("click CustomShare.ShareTwitter");
 		Assert.Contains("[profile] TWITTER story: Just built a new custom car in #StreetDrift86", Play.Output.ToString());
 		Assert.False(Play.Object("shareMenu").activeSelf);
-		Assert.Equal("Play Game", Text("shareButtonText"));
+		Assert.Equal("Play Game", Play.Text("shareButtonText"));
 		Play.Do("click CustomShare.ShareAndPlay");
 		Assert.Equal("Game", Application.loadedLevelName);
 		Assert.Equal((2, 3), (PlayerPrefs.GetInt("color"), PlayerPrefs.GetInt("lights")));
 
 		Play.Scene("CustomConfirm");
 		Assert.False(Play.Object("shareButton").activeSelf);
-		Assert.Equal("You can only share once per day", Text("warningText"));
+		Assert.Equal("You can only share once per day", Play.Text("warningText"));
 		Play.Do("click CustomShare.RemoveAndPlay");
 		Assert.Equal("Game", Application.loadedLevelName);
 		Assert.Equal(0, PlayerPrefs.GetInt("color"));
@@ -125,7 +124,7 @@ public class CarTests
 		PlayerPrefs.SetInt("color", 7);
 		Play.Scene("CustomConfirm");
 		Assert.False(Play.Object("shareButton").activeSelf);
-		Assert.Equal("Secret cars exclusive to unlocked game", Text("warningText"));
+		Assert.Equal("Secret cars exclusive to unlocked game", Play.Text("warningText"));
 		Play.Do("click CustomShare.UnlockAndPlay", "wait 1");
 		Assert.Contains("[store] purchase of game_unlock not paid", Play.Output.ToString());
 		Assert.Equal("CustomConfirm", Application.loadedLevelName);

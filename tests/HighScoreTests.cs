@@ -57,14 +57,14 @@ public class HighScoreTests : IDisposable
 		Assert.False(Play.Object("textLoading").GetComponent<Text>().enabled);
 		Assert.Equal(new[] { "Old", "Week", "Kim" }, Rows());
 		Play.Do("click HighScoreMenu.Next");
-		Assert.Equal("Weekly", Play.Object("scoreBoardText").GetComponent<Text>().text);
+		Assert.Equal("Weekly", Play.Text("scoreBoardText"));
 		Assert.Equal(new[] { "Week", "Kim" }, Rows());
 		Play.Do("click HighScoreMenu.Next");
 		Assert.Equal(new[] { "Kim" }, Rows());
 		Play.Do("click HighScoreMenu.Next", "click HighScoreMenu.Next");
-		Assert.Equal("All time", Play.Object("scoreBoardText").GetComponent<Text>().text);
+		Assert.Equal("All time", Play.Text("scoreBoardText"));
 		Play.Do("click HighScoreMenu.Previous");
-		Assert.Equal("Friends", Play.Object("scoreBoardText").GetComponent<Text>().text);
+		Assert.Equal("Friends", Play.Text("scoreBoardText"));
 		Play.Do("click HighScoreMenu.MainMenu");
 		Assert.Equal("FrontEnd", Application.loadedLevelName);
 	}

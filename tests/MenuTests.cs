@@ -80,11 +80,11 @@ public class MenuTests
 	{
 		Play.Start();
 		Play.Scene("OptionsMenu");
-		Assert.Equal("On", Play.Object("musicButtonText").GetComponent<Text>().text);
+		Assert.Equal("On", Play.Text("musicButtonText"));
 		Play.Do("click OptionsMenu.MusicButtonPressed");
 		Assert.Equal(0, PlayerPrefs.GetInt("Music", 1));
 		Play.Scene("OptionsMenu");
-		Assert.Equal("Off", Play.Object("musicButtonText").GetComponent<Text>().text);
+		Assert.Equal("Off", Play.Text("musicButtonText"));
 
 		Play.Do("click OptionsMenu.Rate");
 		Assert.Equal(1, PlayerPrefs.GetInt("Rate"));

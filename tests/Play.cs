@@ -55,6 +55,8 @@ public static class Play
 
 	public static T Find<T>() where T : Component { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
 
+	public static string Text(string name) { return Object(name).GetComponent<UnityEngine.UI.Text>().text; }
+
 	public static GameObject Object(string name)
 	{
 		foreach (GameObject go in Engine.All()) if (go.name == name) return go;

@@ -11,7 +11,6 @@ public class RaceTests
 		return Play.Race(scene);
 	}
 
-	static string Text(string name) { return Play.Object(name).GetComponent<Text>().text; }
 
 	/// <summary>Steers back and forth so the car stays between the walls.</summary>
 	static void Weave(float seconds)
@@ -26,19 +25,19 @@ public class RaceTests
 		Play.Start();
 		Play.Scene("Tutorial");
 		Play.Do("wait 0.5");
-		Assert.Equal("3", Text("countDown"));
+		Assert.Equal("3", Play.Text("countDown"));
 		Assert.False(Play.Object("score").activeSelf);
 		Play.Do("key space", "wait 0.1");
-		Assert.Equal("GO", Text("countDown"));
+		Assert.Equal("GO", Play.Text("countDown"));
 		Weave(3);
-		Assert.Equal("Tutorial level\n\nTap anywhere to change direction", Text("tutorial"));
+		Assert.Equal("Tutorial level\n\nTap anywhere to change direction", Play.Text("tutorial"));
 		Assert.True(Play.Object("score").activeSelf);
 		Weave(6);
-		Assert.Equal("Tutorial level\n\nDrifting increases your drift score", Text("tutorial"));
+		Assert.Equal("Tutorial level\n\nDrifting increases your drift score", Play.Text("tutorial"));
 		Weave(5);
-		Assert.Equal("Pause to exit\ntutorial", Text("pause"));
+		Assert.Equal("Pause to exit\ntutorial", Play.Text("pause"));
 		Play.Do("wait 2");
-		Assert.Equal("Tutorial level\n\nIf you hit the wall you lose your multiplier and reduce your score", Text("tutorial"));
+		Assert.Equal("Tutorial level\n\nIf you hit the wall you lose your multiplier and reduce your score", Play.Text("tutorial"));
 
 		Play.Do("key escape");
 		Assert.True(Play.Object("pauseMenu").activeSelf);
@@ -53,11 +52,11 @@ public class RaceTests
 		Play.Start();
 		Play.Scene("Game");
 		GameController controller = Play.Find<GameController>();
-		Assert.NotEqual("", Text("tutorial"));
+		Assert.NotEqual("", Play.Text("tutorial"));
 		Play.Do("wait 0.5");
-		Assert.Equal("3", Text("countDown"));
+		Assert.Equal("3", Play.Text("countDown"));
 		Play.Do("wait 3");
-		Assert.Equal("GO", Text("countDown"));
+		Assert.Equal("GO", Play.Text("countDown"));
 		Assert.False(controller.isGamePaused);
 		float road = Play.Object("Road_00").transform.position.y;
 		Play.Do("wait 0.2");
