@@ -154,7 +154,7 @@ public static class Program
 		multiplier.ShowMultiplier.transform.SetParent(controller.multiplier.transform);
 
 		var car = new GameObject("PlayerCar");
-		car.transform.position = new Vector3(0, -180, 0);
+		car.transform.position = new Vector3(0, -100, 0);
 		car.AddComponent<BoxCollider2D>().size = new Vector2(40, 80);
 		AddHighScoreAPI(car);
 		CustomizeCar customizeCar = car.AddComponent<CustomizeCar>();

@@ -44,8 +44,7 @@ public class EnemyCar : MonoBehaviour {
 
 		// pick a random colour
 		if(pickColor) {
-			// Random.value can return 1.0, which would index one past the end of the list.
-			carColors[(int)(Random.value*carColors.Count)].SetActive(true);
+			carColors[(int)(Random.value*carColors.Count) % carColors.Count].SetActive(true);
 			pickColor = false;
 		}
 

@@ -146,6 +146,7 @@ public class RaceTests
 		PlayerPrefs.SetInt("HighScore", 100000);
 		Play.Crash(car);
 		Assert.True(car.crashed);
+		Assert.Equal("", Play.Find<GameController>().Enemy_02.passScore.text);
 		Assert.True(car.gameOver.activeSelf);
 		Assert.False(car.highScorePanel.activeSelf);
 		Play.Do("click GameController.ShareFacebook", "click GameController.ShareTwitter");
