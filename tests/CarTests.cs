@@ -102,7 +102,7 @@ public class CarTests
 		Play.Do("click CustomShare.ShareAndPlay");
 		Assert.True(Play.Object("shareMenu").activeSelf);
 		Play.Do("click CustomShare.ShareTwitter");
-		Assert.Contains("[profile] TWITTER story: Just built a new custom car in #StreetDrift86", Play.Output.ToString());
+		Assert.Contains("[profile] TWITTER story: Just built a new custom car in ", Play.Output.ToString());
 		Assert.False(Play.Object("shareMenu").activeSelf);
 		Assert.Equal("Play Game", Play.Text("shareButtonText"));
 		Play.Do("click CustomShare.ShareAndPlay");

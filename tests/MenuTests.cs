@@ -107,7 +107,8 @@ public class MenuTests
 		Play.Do("wait 6");
 		Assert.Equal("Design\n\nSam Carter", credits.text);
 		Play.Do("wait 45");
-		Assert.Equal("Sample Studio Games", credits.text);
+		Credits cards = Play.Find<Credits>();
+		Assert.Equal((8, 0f, 0f), (cards.count, cards.speed, credits.transform.position.y));
 		float y = Play.Object("road").transform.position.y;
 		Assert.InRange(y, -250, 568);
 		Play.Do("click Credits.options");

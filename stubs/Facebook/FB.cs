@@ -86,7 +86,7 @@ public static class FB
 				{
 					["user"] = new JsonObject { ["id"] = (string)entry.user["id"], ["name"] = (string)entry.user["name"] },
 					["score"] = entry.score,
-					["application"] = new JsonObject { ["name"] = "Street Drift 86", ["id"] = Facebook.ProfileData.AppId },
+					["application"] = new JsonObject { ["id"] = Facebook.ProfileData.AppId },
 				});
 			answer = new JsonObject { ["data"] = data }.ToJsonString();
 		}
