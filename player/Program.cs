@@ -182,7 +182,6 @@ public static class Program
 			road[i] = new GameObject("Road_0" + i).AddComponent<Background>();
 			road[i].transform.position = new Vector3(0, 284 * i, 0);
 			road[i].cameraObject = camera;
-			road[i].gameController = controller;
 		}
 		player.bGround1 = road[0];
 		player.bGround2 = road[1];

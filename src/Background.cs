@@ -13,10 +13,10 @@ public class Background : MonoBehaviour
 
 	void Start()
 	{
+		gameController = cameraObject.GetComponent<GameController>();
 		roadSpeed = gameController.roadSpeed;
 		newPosition = this.transform.position;
 		cameraTransform = Camera.main.transform;
-		gameController = cameraObject.GetComponent<GameController>();
 	}
 	
 	void Update()

@@ -65,6 +65,7 @@ public class RaceTests
 		Assert.InRange(controller.wave, 1, 2);
 		Assert.Contains(new[] { controller.Enemy_00, controller.Enemy_01, controller.Enemy_02, controller.Enemy_03, controller.Enemy_04 }, e => e.active);
 		Assert.Contains(Engine.All(), go => go.name.StartsWith("hint_") && go.activeSelf);
+		Assert.DoesNotContain("[exception]", Play.Output.ToString());
 	}
 
 	[Fact]
