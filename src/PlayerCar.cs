@@ -167,7 +167,7 @@ public class PlayerCar : MonoBehaviour {
 					CheckHighScore();
 
 					// display a high score panel
-					if(highScore && !this.gameController.IsGameOver()) {
+					if((highScore || highScoreLocal) && !this.gameController.IsGameOver()) {
 						// The high-score panel sets isHighScore and pauses the game.
 						// SubmitHighScore later shows game over, so gameOver is not opened here.
 						if(highScoreOnline || highScoreLocal) {

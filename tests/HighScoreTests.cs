@@ -87,16 +87,19 @@ public class HighScoreTests : IDisposable
 	}
 
 	[Fact]
-	public void AFullBoardIsEnteredOnlyByAScoreThatBeatsOneOnIt()
+	public void ANewLocalBestIsNamedButAFullBoardIsEnteredOnlyByAScoreThatBeatsOneOnIt()
 	{
 		Plant("Pro", 1000, 0, 50);
 		Play.Start();
 		Program.scoresUrl = server.Url;
 		PlayerCar car = Race();
 		Crash(car, 500);
-		Assert.False(car.highScorePanel.activeSelf);
+		Assert.True(car.highScorePanel.activeSelf);
+		Play.Do("type playerNameInput Kim", "click PlayerCar.SubmitHighScore", "wait 0.1");
 		Assert.True(car.gameOver.activeSelf);
 		Assert.Equal(car.score.score, PlayerPrefs.GetInt("HighScore"));
+		Assert.Equal("Kim", PlayerPrefs.GetString("HighScoreName"));
+		Assert.DoesNotContain(server.Scores, s => s.Name == "Kim");
 
 		Play.Do("click GameController.GameOverRestart");
 		car = Race();
