@@ -216,6 +216,8 @@ public class Social : MonoBehaviour {
         print("Social.cs - Score Post Result: " + result.Text);
         //result.Text is a serialisation of type RootScoreObject
         RootScoreObject root = JsonReader.Deserialize<RootScoreObject>(result.Text);
+        if (root == null || root.data == null)
+            return;
 
         // Appends to the list cleared in GetFacebookFriendsScores, so two overlapping requests can
         // add duplicates.

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -46,5 +47,15 @@ public class SocialTests
 		Assert.Equal("", social.GetFacebookUserAvatar("100001"));
 		social.LoginToTwitter();
 		Assert.True(Soomla.Profile.SoomlaProfile.IsLoggedIn(Soomla.Profile.Provider.TWITTER));
+	}
+
+	[Fact]
+	public void AFriendsScoresErrorAnswerLeavesTheScoresEmpty()
+	{
+		Play.Start();
+		Social social = Play.Find<Social>();
+		typeof(Social).GetMethod("FriendsScoreRequestCallback", BindingFlags.Instance | BindingFlags.NonPublic)
+			.Invoke(social, new object[] { new FBResult("{\"error\":{\"message\":\"Session has expired\"}}") });
+		Assert.Equal(0, social.GetFacebookFriendsScoresCount());
 	}
 }
