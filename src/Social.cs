@@ -375,18 +375,18 @@ public class Social : MonoBehaviour {
     //Similar for Twitter
     public void OnLoginFinished(UserProfile userProfileJson, string payload)
     {
-        // The flag is cleared after the call; by then login has finished, so PostToFacebook posts
-        // rather than queueing again.
+        // Each flag is cleared before its call, so a post whose provider is still logged out queues
+        // again and waits for that provider's login.
         if (postToFacebook)
         {
-            PostToFacebook(socialMessage, socialCaption);
             postToFacebook = false;
+            PostToFacebook(socialMessage, socialCaption);
         }
 
         if (postToTwitter)
         {
-            PostToTwitter(socialMessage, socialCaption);
             postToTwitter = false;
+            PostToTwitter(socialMessage, socialCaption);
         }
 
         // Runs for any provider's login, Twitter included.
