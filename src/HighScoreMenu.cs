@@ -363,10 +363,13 @@ public class HighScoreMenu : MonoBehaviour
     WWW imageURLWWW = new WWW(url);
     yield return imageURLWWW;
 
-    if (imageURLWWW.texture != null)
+    Texture2D texture = imageURLWWW.texture;
+    imageURLWWW.Dispose();
+    // The row's image is gone when the user paged away during the download.
+    if (texture != null && sprite != null)
     {
       // Only the 50 by 50 pixel region at the texture's lower-left corner becomes the sprite.
-      Sprite facebookProfileImageSprite = Sprite.Create(imageURLWWW.texture, new Rect(0, 0, 50, 50), new Vector2(25, 25));
+      Sprite facebookProfileImageSprite = Sprite.Create(texture, new Rect(0, 0, 50, 50), new Vector2(25, 25));
 
       sprite.sprite = facebookProfileImageSprite;
       // The avatar image is shown only after a texture has loaded.
