@@ -167,7 +167,7 @@ public class HighScoreAPI : MonoBehaviour {
 			while (!www.isDone)
 				yield return null;
 			
-			DownloadHighScoresResult(www.text);
+			DownloadHighScoresResult(www.error == null ? www.text : "");
 		}
 	}
 	
@@ -188,7 +188,7 @@ public class HighScoreAPI : MonoBehaviour {
 			while (!www.isDone)
 				yield return null;
 			
-			DownloadHighScoresResultDaily(www.text);
+			DownloadHighScoresResultDaily(www.error == null ? www.text : "");
 		}
 	}
 	
@@ -208,7 +208,7 @@ public class HighScoreAPI : MonoBehaviour {
 			while (!www.isDone)
 				yield return null;
 			
-			DownloadHighScoresResultWeekly(www.text);
+			DownloadHighScoresResultWeekly(www.error == null ? www.text : "");
 		}
 	}
 	
