@@ -361,6 +361,7 @@ public class HighScoreAPI : MonoBehaviour {
 		
 		//apply pkcs#1.5 padding and encrypt our data 
 		var bytesCipherText = rsa.Encrypt(bytesPlainTextData, false);
+		rsa.Dispose();
 		
 		int count = bytesCipherText.Length;
 		int iter = 0;
