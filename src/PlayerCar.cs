@@ -450,7 +450,8 @@ public class PlayerCar : MonoBehaviour {
 
 		// Emits 1..countHigh puffs per frame, each as a pair offset by j, so the colour 8 car
 		// smokes more.
-		for(int i = 0;i < 1 + (int)(Random.value * countHigh);i++) {
+		int puffs = 1 + (int)(Random.value * countHigh);
+		for(int i = 0;i < puffs;i++) {
 			for(int j = 0;j < 2;j++) {
 				if(smokePool.Count > 0) {
 					float scale = Random.value / 1.5f;
