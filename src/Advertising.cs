@@ -12,7 +12,7 @@ public class Advertising : MonoBehaviour {
 	// Use this for initialization
 	void Awake()
 	{
-		// The first instance survives scene loads. Later copies remove their own component, so
+		// The first instance survives scene loads. Later copies remove their own object, so
 		// only one keeps driving the ads.
 		if(instance == null)
 		{
@@ -21,7 +21,7 @@ public class Advertising : MonoBehaviour {
 		}
 		else
 		{
-			Destroy(this);
+			Destroy(gameObject);
 		}
 	}
 	

@@ -14,7 +14,7 @@ public class GameData : MonoBehaviour {
 			DontDestroyOnLoad(gameObject);
 		}
 		else {
-			Destroy(this);
+			Destroy(gameObject);
 		}
 	}
 	

@@ -19,8 +19,8 @@ public class InAppPurchase : MonoBehaviour
     }
     else
     {
-      // Only the duplicate component is destroyed; its GameObject stays.
-      Destroy(this);
+      // The duplicate is destroyed with its GameObject.
+      Destroy(gameObject);
     }
   }
 

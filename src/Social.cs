@@ -68,9 +68,8 @@ public class Social : MonoBehaviour {
         }
         else
         {
-            // Destroys only this component, not its GameObject, so the duplicate's GameObject
-            // stays in the scene.
-            Destroy(this);
+            // The duplicate is destroyed with its GameObject.
+            Destroy(gameObject);
         }
     }
 
