@@ -44,6 +44,8 @@ public class Social : MonoBehaviour {
 
     private string socialMessage;
     private string socialCaption;
+    private string twitterMessage;
+    private string twitterCaption;
 
     private bool postToFacebook;
     private bool postToTwitter;
@@ -315,12 +317,11 @@ public class Social : MonoBehaviour {
     //Posts the information to Twitter
     public void PostToTwitter(string message, string caption)
     {
-        // Twitter shares socialMessage and socialCaption with Facebook; a pending Facebook post
-        // and a pending Twitter post overwrite each other's text.
+        // Twitter keeps its own pending text, apart from a pending Facebook post.
         if (!SoomlaProfile.IsLoggedIn(Provider.TWITTER))
         {
-            socialMessage = message;
-            socialCaption = caption;
+            twitterMessage = message;
+            twitterCaption = caption;
             postToTwitter = true;
             LoginToTwitter();
 
@@ -385,7 +386,7 @@ public class Social : MonoBehaviour {
         if (postToTwitter)
         {
             postToTwitter = false;
-            PostToTwitter(socialMessage, socialCaption);
+            PostToTwitter(twitterMessage, twitterCaption);
         }
 
         // Runs for any provider's login, Twitter included.
