@@ -165,7 +165,6 @@ public static class Program
 		player.scoreMultiplier = multiplier;
 		player.gameOver = controller.gameOverMenu;
 		player.cameraObject = camera;
-		player.gameController = controller;
 		player.skid = Engine.Prefab("SkidMarks");
 		player.skid.AddComponent<RoadMark>();
 		player.smoke = Engine.Prefab("Smoke");

@@ -85,6 +85,9 @@ public class PlayerCar : MonoBehaviour {
 		else
 			driftmonkey = false;
 
+		// set reference to gamecontroller in maincamera
+		gameController = cameraObject.GetComponent<GameController>();
+
 		// touch deadspot for iphone
 		if(gameController.unlocked) {
 			// Deadspot origin sits lower when unlocked (y 205 against 140). Both are 60 by 60, so
@@ -109,12 +112,7 @@ public class PlayerCar : MonoBehaviour {
 
 		dir.x = 1.0f;
 
-		// Reads roadSpeed from the inspector-assigned gameController before it is reassigned from
-		// the camera below, so the inspector reference must already be set.
 		roadSpeed = gameController.roadSpeed;
-
-		// set reference to gamecontroller in maincamera
-		gameController = cameraObject.GetComponent<GameController>();
 
 		// set reference to high score API
 		highScoreAPI = GetComponent<HighScoreAPI>();
