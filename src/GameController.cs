@@ -95,8 +95,8 @@ public class GameController : MonoBehaviour {
 		}
 
 		traffic = new int[5];
-		for (int delay=0; delay < traffic.Length; delay++) {
-			traffic[delay] = 0;
+		for (int lane=0; lane < traffic.Length; lane++) {
+			traffic[lane] = 0;
 		}
 
 		isGamePaused = true;
@@ -151,8 +151,8 @@ public class GameController : MonoBehaviour {
 					count = 0;
 					total = 0;
 					
-					for (int delay=0; delay < traffic.Length; delay++) {
-						traffic[delay] = 0;
+					for (int lane=0; lane < traffic.Length; lane++) {
+						traffic[lane] = 0;
 					}
 					
 					if (wave > 6) {
@@ -171,16 +171,16 @@ public class GameController : MonoBehaviour {
 						randomNumber = (int)(UnityEngine.Random.value * 4.9f);
 						traffic[randomNumber] = 1;
 						
-						for (int total_count=0; total_count < traffic.Length; total_count++) {
-							total = total + traffic[total_count];
+						for (int lane=0; lane < traffic.Length; lane++) {
+							total = total + traffic[lane];
 						}
 					}
 				}
 				else {
 					count = 0;
 					
-					for (int delay=0; delay < traffic.Length; delay++) {
-						traffic[delay] = 1;
+					for (int lane=0; lane < traffic.Length; lane++) {
+						traffic[lane] = 1;
 					}
 					
 					randomNumber = (int)(UnityEngine.Random.value * 4.9f);
