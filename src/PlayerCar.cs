@@ -314,23 +314,23 @@ public class PlayerCar : MonoBehaviour {
 			}
 
 			// set speed of target horizontally to the match our horizontal speed when we are at point (after vertical/time delay)
-			float test;
+			float gap;
 			// target leads toward 280 units either side of the car, and its speed is capped at 20×
 			// the remaining gap so it eases in and doesn't overshoot.
 			if(dir.x == 1) {
 				// move target right
-				test = transform.position.x + 280 - target.x;
+				gap = transform.position.x + 280 - target.x;
 				targethSpeed += Time.deltaTime * (roadSpeed * 15);
-				if(targethSpeed > test * 20) {
-					targethSpeed = test * 20;
+				if(targethSpeed > gap * 20) {
+					targethSpeed = gap * 20;
 				}
 			}
 			else {
 				// move target left
-				test = transform.position.x - 280 - target.x;
+				gap = transform.position.x - 280 - target.x;
 				targethSpeed -= Time.deltaTime * (roadSpeed * 15);
-				if(targethSpeed < test * 20) {
-					targethSpeed = test * 20;
+				if(targethSpeed < gap * 20) {
+					targethSpeed = gap * 20;
 				}
 			}
 
