@@ -584,19 +584,17 @@ public class PlayerCar : MonoBehaviour {
 	/// score.
 	/// </summary>
 	void CalculateNewHighScore(int numScores, HighScoreAPI.HighScore[] scores) {
-		int numHighScores = numScores;
 		if(numScores > 0) {
-			HighScoreAPI.HighScore[] allHighScoresOnline = scores;
-			if(numHighScores == 0 || numHighScores < this.MAX_HIGH_SCORES_ONLINE) {
+			if(numScores == 0 || numScores < this.MAX_HIGH_SCORES_ONLINE) {
 				this.highScore = true;
 				this.highScoreOnline = true;
 			}
-			else if(numHighScores >= this.MAX_HIGH_SCORES_ONLINE) {
+			else if(numScores >= this.MAX_HIGH_SCORES_ONLINE) {
 				this.highScore = false;
 				this.highScoreOnline = false;
 
-				for(int i = 0; i < numHighScores; i++) {
-					int allScore = allHighScoresOnline[i].ScoreInt;
+				for(int i = 0; i < numScores; i++) {
+					int allScore = scores[i].ScoreInt;
 					if(score.score >= allScore) {
 						this.highScore = true;
 						this.highScoreOnline = true;
