@@ -306,8 +306,7 @@ public class HighScoreAPI : MonoBehaviour {
 		
 		HighScore score = new HighScore();
 		
-		string json = string.Empty;
-		json = JsonWriter.Serialize(score);
+		string json = JsonWriter.Serialize(score);
 		
 		UTF8Encoding encoding = new UTF8Encoding();
 		
@@ -386,7 +385,6 @@ public class HighScoreAPI : MonoBehaviour {
 
 		if (PlayerPrefs.HasKey("HighScore")) {
 			highScore = PlayerPrefs.GetInt("HighScore");
-			string highScoreName = PlayerPrefs.GetString("HighScoreName");
 		}
 
 		return highScore;
