@@ -42,8 +42,8 @@ public class Social : MonoBehaviour {
 
     private static Social instance = null;
 
-    private string socialMessage;
-    private string socialCaption;
+    private string facebookMessage;
+    private string facebookCaption;
     private string twitterMessage;
     private string twitterCaption;
 
@@ -296,8 +296,8 @@ public class Social : MonoBehaviour {
         // finishes overwrites the stored message.
         if (!SoomlaProfile.IsLoggedIn(Provider.FACEBOOK))
         {
-            socialMessage = message;
-            socialCaption = caption;
+            facebookMessage = message;
+            facebookCaption = caption;
             postToFacebook = true;
             LoginToFacebook();
 
@@ -380,7 +380,7 @@ public class Social : MonoBehaviour {
         if (postToFacebook)
         {
             postToFacebook = false;
-            PostToFacebook(socialMessage, socialCaption);
+            PostToFacebook(facebookMessage, facebookCaption);
         }
 
         if (postToTwitter)
